@@ -1,0 +1,9 @@
+namespace BelmeZa
+{
+    /// <summary>
+    /// Implemented by AudioManager.
+    /// </summary>
+    public interface IAudioManager
+    {
+    }
+}
