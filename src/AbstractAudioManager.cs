@@ -90,7 +90,7 @@ namespace BelmeZa
 
         /// <summary>
         /// Besides validating, this records the bank's category in m_SoundBankInfos the first time
-        /// a bank is seen, so the category sticks to that RData from then on.
+        /// a bank is seen under a supported category, so the category sticks to that RData from then on.
         /// </summary>
         private bool IsSoundBankInfoValid(SoundBankInfo bank)
         {
@@ -119,7 +119,7 @@ namespace BelmeZa
             }
             
             // remember the sound bank info
-            if (loadedCategory == CAT_NOT_FOUND)
+            if (loadedCategory == CAT_NOT_FOUND && m_SoundBanksByCategory.ContainsKey(bank.m_Category))
             {
                 // The info is stored even if the load is later skipped as a duplicate, because
                 // only unknown banks reach this point.
